@@ -1,0 +1,32 @@
+using System;
+
+namespace SMSClient.model
+{
+    /// <summary>
+    /// Plain data holder for one blocked word and its company id. The setters do no validation.
+    /// </summary>
+    public class BlockWords
+    {
+        private global::System.Int32 id;
+        private global::System.String blockWord;
+        private global::System.Int32 companyID;
+
+        public int Id
+        {
+            get { return id; }
+            set { this.id = value; }
+        }
+
+        public String BlockWord
+        {
+            get { return blockWord; }
+            set { this.blockWord = value; }
+        }
+
+        public int CompanyID
+        {
+            get { return companyID; }
+            set { this.companyID = value; }
+        }
+    }
+}

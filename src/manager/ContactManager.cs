@@ -339,7 +339,7 @@ namespace SMSClient.manager
             {
                 conn = new OleDbConnection(url);
                 StringBuilder sb = new StringBuilder();
-                sb.Append("delete from contact where id in(");
+                sb.Append("delete from contact where 编号 in(");
                 int i = 0;
                 foreach (int id in ids)
                 {

@@ -57,7 +57,7 @@ namespace SMSClient.util
                                 img = media.Attributes["src"].Value;
                                 mmsFrame.Picture_path = string.Format("{0}/temp/{1}", Application.StartupPath, img);
                             }
-                            if ("auto".Equals(mediaName))
+                            if ("audio".Equals(mediaName))
                             {
                                 music = media.Attributes["src"].Value;
                                 mmsFrame.Audio_path = string.Format("{0}/temp/{1}", Application.StartupPath, music);

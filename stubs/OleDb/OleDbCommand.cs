@@ -1,6 +1,7 @@
 // STAND-IN, not the real provider: commands, parameters, readers and adapters of the Access
 // OLE DB stand-in (see OleDbConnection.cs), run on SQLite through Mono.Data.Sqlite.
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
 
@@ -201,10 +202,28 @@ namespace System.Data.OleDb
                 }
                 lock (connection.Sqlite)
                 {
+                    int count;
                     using (SqliteCommand cmd = SelectCommand.ToSqlite())
                     {
-                        return new SqliteDataAdapter(cmd).Fill(dataSet, srcTable);
+                        count = new SqliteDataAdapter(cmd).Fill(dataSet, srcTable);
                     }
+                    // Mono's DataGridView makes no column for byte[] data, so binary columns are typed
+                    // object here; their values are still the byte arrays.
+                    DataTable filled = dataSet.Tables[srcTable];
+                    foreach (DataColumn binary in filled.Columns.Cast<DataColumn>().Where(c => c.DataType == typeof(byte[])).ToList())
+                    {
+                        DataColumn column = filled.Columns.Add(binary.ColumnName + "$", typeof(object));
+                        foreach (DataRow row in filled.Rows)
+                        {
+                            row[column] = row[binary];
+                        }
+                        int ordinal = binary.Ordinal;
+                        filled.Columns.Remove(binary);
+                        column.ColumnName = binary.ColumnName;
+                        column.SetOrdinal(ordinal);
+                        filled.AcceptChanges();
+                    }
+                    return count;
                 }
             }
             finally

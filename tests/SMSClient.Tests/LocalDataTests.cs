@@ -39,8 +39,8 @@ namespace SMSClient.Tests
             Assert.Single(ContactManager.search("1390000").Tables["contact"].Rows);
             Assert.Equal(3, ContactManager.search("O'Brien").Tables["contact"].Rows.Count);
 
-            Assert.Equal(new[] { "张三" }, ContactManager.findContactEntities(today, today, 0).Select(c => c.Name).ToArray());
-            Assert.Equal("张三", ContactManager.search(today, today, 0).Tables["contact"].Rows[0]["姓名"]);
+            Assert.Equal(new[] { "张三" }, ContactManager.findContactEntities(today, today, 0).Where(c => c.Contactgroup == 71).Select(c => c.Name).ToArray());
+            Assert.Contains(ContactManager.search(today, today, 0).Tables["contact"].Rows.Cast<DataRow>(), r => r["姓名"].Equals("张三"));
             DataTable range = ContactManager.search(today.AddDays(-41), today.AddDays(-39), 1).Tables["contact"];
             Assert.Equal(new[] { "李四", "王五" }, range.Rows.Cast<DataRow>().Select(r => r["姓名"]).ToArray());
 

@@ -5,6 +5,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using SMSClient.model;
 using SMSClient.util;
@@ -30,6 +31,13 @@ namespace SMSClient.Tests
 
         static TestHost()
         {
+            // In the test runner's own AppDomain, Mono's System.Web runtime (started by the SOAP
+            // clients) swaps in a web configuration system that has none of the settings; keep the
+            // application configuration as the program, run as an exe, has it.
+            FieldInfo configSystem = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static);
+            object appConfig = configSystem.GetValue(null);
+            RuntimeHelpers.RunClassConstructor(typeof(System.Web.HttpRuntime).TypeHandle);
+            configSystem.SetValue(null, appConfig);
             SMSUtil.CompanyID = CompanyId;
             File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "smsclient.mdb"));
             Directory.CreateDirectory(PlatformData);
@@ -48,8 +56,8 @@ namespace SMSClient.Tests
         public static void Init() { }
 
         /// <summary>
-        /// Runs program code; each message box it shows is answered with Answer, its text kept in
-        /// Messages.
+        /// Runs program code; each message box it shows is answered with Answer and its text kept
+        /// in Messages. Another modal dialog is handed to OnDialog once (its title kept), else closed.
         /// </summary>
         public static void Run(Action action)
         {
@@ -58,10 +66,20 @@ namespace SMSClient.Tests
             {
                 timer.Tick += delegate
                 {
-                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).ToList())
                     {
-                        Messages.Add((string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form));
-                        form.DialogResult = Answer;
+                        FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                        Action<Form> dialog = OnDialog;
+                        OnDialog = null;
+                        Messages.Add(text == null ? form.Text : (string)text.GetValue(form));
+                        if (text == null && dialog != null)
+                        {
+                            dialog(form);
+                        }
+                        else
+                        {
+                            form.DialogResult = Answer;
+                        }
                     }
                 };
                 timer.Start();
@@ -69,10 +87,17 @@ namespace SMSClient.Tests
             }
         }
 
+        public static Action<Form> OnDialog;
+
         /// <summary>Calls a form's own event handler, as its button or menu item does.</summary>
         public static void Click(object form, string handler, object sender = null)
         {
-            Run(() => form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { sender, EventArgs.Empty }));
+            Run(() => Handle(form, handler, sender));
+        }
+
+        public static void Handle(object form, string handler, object sender = null)
+        {
+            form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { sender, EventArgs.Empty });
         }
 
         public static T Get<T>(object form, string field)

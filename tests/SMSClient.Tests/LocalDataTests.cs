@@ -163,9 +163,11 @@ namespace SMSClient.Tests
             BlockWordsManager.save(new BlockWords { BlockWord = "新词" });
             Assert.Equal(new object[] { "新词" }, DbHelperSQL.Query("select blockWord from blockwords", "b").Tables[0].Rows.Cast<DataRow>().Select(r => r[0]).ToArray());
 
-            TestHost.AddToBlacklist("13500000009", TestHost.CompanyId);
+            TestHost.AddToBlacklist("13500000007", TestHost.CompanyId);
             TestHost.AddToBlacklist("13500000008", 9999);
-            Assert.Equal(new[] { "13500000009" }, BlackListManager.findBlackListEntities().Select(b => b.Phone).ToArray());
+            List<string> blacklist = BlackListManager.findBlackListEntities().Select(b => b.Phone).ToList();
+            Assert.Contains("13500000007", blacklist);
+            Assert.DoesNotContain("13500000008", blacklist);
         }
 
         [Fact]

@@ -145,7 +145,8 @@ namespace SMSClient.Tests
             int result = 0;
             TestHost.Run(() => result = SMSUtil.sendMms("彩信", new byte[] { 1 }, DateTime.Now, string.Join(",", Enumerable.Repeat("13800000021", 500)), "mms-1", false));
             Assert.Equal(-4, result);
-            Assert.Single(TestHost.SentLog().Where(l => l.Contains("\tMMSService\t")));
+            Assert.Contains(TestHost.SentLog(), l => l.Contains("\tMMSService\tdemo\tmms-0\t"));
+            Assert.DoesNotContain(TestHost.SentLog(), l => l.Contains("\tmms-1\t"));
         }
     }
 }

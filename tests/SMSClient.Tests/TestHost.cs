@@ -62,19 +62,21 @@ namespace SMSClient.Tests
         public static void Run(Action action)
         {
             Messages.Clear();
+            List<Form> seen = new List<Form>();
             using (Timer timer = new Timer { Interval = 30 })
             {
                 timer.Tick += delegate
                 {
-                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).ToList())
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).Except(seen).ToList())
                     {
+                        seen.Add(form);
                         FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                         Action<Form> dialog = OnDialog;
                         OnDialog = null;
                         Messages.Add(text == null ? form.Text : (string)text.GetValue(form));
                         if (text == null && dialog != null)
                         {
-                            dialog(form);
+                            form.BeginInvoke(dialog, form);
                         }
                         else
                         {

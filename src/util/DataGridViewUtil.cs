@@ -24,6 +24,18 @@ namespace SMSClient.util
         }
 
         /// <summary>
+        /// 把号码行加到表格后面
+        /// </summary>
+        public static void addRows(DataGridView dgv, Label rowCountlb, List<string[]> rows)
+        {
+            foreach (string[] row in rows)
+            {
+                dgv.Rows.Add(row);
+            }
+            rowCountlb.Text = "当前显示行数：" + dgv.RowCount;
+        }
+
+        /// <summary>
         /// 清空表格中的所有号码
         /// </summary>
         public static void clearData(DataGridView dgv, Label rowCountlb)

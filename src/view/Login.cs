@@ -150,7 +150,8 @@ namespace SMSClient.view
                     {
                         passwordtb.Text = record.Password;
                     }
-                    if (record.WhichServer == 1)
+                    // 登录记录中 1 为主服务器（老系统），2 为备份服务器（新系统）
+                    if (record.WhichServer == 2)
                     {
                         servercb.SelectedIndex = 1;
                     }
@@ -218,7 +219,7 @@ namespace SMSClient.view
             loginRecord.Password = passwordtb.Text;
             loginRecord.Remember = remembercb.Checked;
             whichserver = servercb.SelectedIndex;
-            loginRecord.WhichServer = whichserver;
+            loginRecord.WhichServer = whichserver + 1;
             int result = whichserver == 0 ? SMSUtil.login(loginRecord) : SMSUtil.loginJ(loginRecord);
             if (result != 0)
             {
@@ -233,7 +234,7 @@ namespace SMSClient.view
                 saved.Username = loginRecord.Username;
                 saved.Password = loginRecord.Remember ? loginRecord.Password : "";
                 saved.Remember = loginRecord.Remember;
-                saved.WhichServer = whichserver;
+                saved.WhichServer = loginRecord.WhichServer;
                 LoginRecordManager.update(saved);
                 if (whichserver == 0)
                 {

@@ -209,11 +209,7 @@ namespace SMSClient.view
         /// </summary>
         public void fillDataGrideView(List<string[]> rows)
         {
-            foreach (string[] row in rows)
-            {
-                dataGridView1.Rows.Add(row);
-            }
-            rowCountlb.Text = "当前显示行数：" + dataGridView1.RowCount;
+            DataGridViewUtil.addRows(dataGridView1, rowCountlb, rows);
         }
 
         /// <summary>

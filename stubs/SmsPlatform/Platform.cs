@@ -75,12 +75,12 @@ namespace SmsPlatform
 
         private void Handle(HttpListenerContext context)
         {
-            XmlDocument request = new XmlDocument();
-            request.Load(context.Request.InputStream);
-            XmlElement call = (XmlElement)request.GetElementsByTagName("Body", "http://schemas.xmlsoap.org/soap/envelope/")[0].FirstChild;
             StringBuilder body = new StringBuilder();
             try
             {
+                XmlDocument request = new XmlDocument();
+                request.Load(context.Request.InputStream);
+                XmlElement call = (XmlElement)request.GetElementsByTagName("Body", "http://schemas.xmlsoap.org/soap/envelope/")[0].FirstChild;
                 MethodInfo operation = services[context.Request.Url.AbsolutePath].GetMethod(call.LocalName);
                 ParameterInfo[] parameters = operation.GetParameters();
                 object[] args = new object[parameters.Length];

@@ -35,7 +35,7 @@ namespace SMSClient.Tests
             Assert.True(MainForm.getInstance().Visible);
             Assert.Equal(1, login.whichserver);
             LoginRecord saved = LoginRecordManager.findLoginRecordEntity();
-            Assert.Equal(new object[] { "demo", "demo123", true, 1 }, new object[] { saved.Username, saved.Password, saved.Remember, saved.WhichServer });
+            Assert.Equal(new object[] { "demo", "demo123", true, 2 }, new object[] { saved.Username, saved.Password, saved.Remember, saved.WhichServer });
             MainForm.getInstance().Hide();
         }
 

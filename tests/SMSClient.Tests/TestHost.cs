@@ -110,7 +110,7 @@ namespace SMSClient.Tests
         /// <summary>Logs in on server 0 (login) or 1 (loginJ) and keeps the login, as the Login form does.</summary>
         public static void LoginAs(int server, string account = "demo", string password = "demo123")
         {
-            LoginRecord record = new LoginRecord { Username = account, Password = password, WhichServer = server };
+            LoginRecord record = new LoginRecord { Username = account, Password = password, WhichServer = server + 1 };
             Login.getInstance().whichserver = server;
             int result = 1;
             Run(() => result = server == 0 ? SMSUtil.login(record) : SMSUtil.loginJ(record));

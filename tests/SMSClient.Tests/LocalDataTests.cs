@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Text;
+using System.Windows.Forms;
 using SMSClient.manager;
 using SMSClient.model;
 using SMSClient.util;
@@ -177,6 +179,40 @@ namespace SMSClient.Tests
             Assert.Equal(new[] { "号码$", "Sheet2$" }, OperateExcelUtil.getExcelSheetNames(book));
             Assert.Equal(new[] { "姓名", "手机" }, OperateExcelUtil.getColunms(book, "号码$").ToArray());
             Assert.Equal(6, OperateExcelUtil.importExcelToDataSet(book, "号码$").Tables[0].Rows.Count);
+        }
+
+        /// <summary>Answers the program's save dialog with a file name, as a user types it.</summary>
+        private static void saveAs(Form dialog, string path)
+        {
+            Control[] controls = dialog.Controls.Cast<Control>().ToArray();
+            controls.OfType<ComboBox>().Single(c => c.Text == "").Text = path;
+            controls.OfType<Button>().Single(b => b.Text == "Save").PerformClick();
+        }
+
+        [Fact]
+        public void A_grid_and_rows_are_exported_tab_separated()
+        {
+            string xls = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls");
+            string txt = Path.ChangeExtension(xls, ".txt");
+            DataGridView grid = new DataGridView { AllowUserToAddRows = false };
+            grid.Columns.Add("name", "姓名");
+            grid.Columns.Add("mobile", "手机号码");
+            grid.Rows.Add("张三", "13800000001");
+            TestHost.Answer = DialogResult.Yes;
+            try
+            {
+                TestHost.OnDialog = dialog => saveAs(dialog, xls);
+                TestHost.Run(() => OperateExcelUtil.dataGridViewToExcel(grid));
+                Assert.Equal("恭喜您，导出成功！", TestHost.Messages.Last());
+                TestHost.OnDialog = dialog => saveAs(dialog, txt);
+                TestHost.Run(() => OperateExcelUtil.Export(new[] { "号码", "条数" }, new string[,] { { "13800000001", "2" }, { "13800000002", "1" } }));
+            }
+            finally
+            {
+                TestHost.Answer = DialogResult.OK;
+            }
+            Assert.Equal(new[] { "姓名\t手机号码", "张三\t13800000001" }, File.ReadAllLines(xls, Encoding.Default));
+            Assert.Equal(new[] { "号码\t条数", "13800000001\t2", "13800000002\t1" }, File.ReadAllLines(txt, Encoding.Default));
         }
     }
 }

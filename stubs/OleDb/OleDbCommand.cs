@@ -7,10 +7,8 @@ using Mono.Data.Sqlite;
 
 namespace System.Data.OleDb
 {
-    public sealed class OleDbCommand : IDisposable
+    public sealed class OleDbCommand
     {
-        public OleDbCommand() : this(null, null) { }
-
         public OleDbCommand(string commandText) : this(commandText, null) { }
 
         public OleDbCommand(string commandText, OleDbConnection connection)
@@ -46,17 +44,6 @@ namespace System.Data.OleDb
             }
         }
 
-        public object ExecuteScalar()
-        {
-            lock (Connection.Sqlite)
-            {
-                using (SqliteCommand cmd = ToSqlite())
-                {
-                    return cmd.ExecuteScalar();
-                }
-            }
-        }
-
         public OleDbDataReader ExecuteReader()
         {
             lock (Connection.Sqlite)
@@ -73,14 +60,10 @@ namespace System.Data.OleDb
         {
             return ExecuteReader();
         }
-
-        public void Dispose() { }
     }
 
     public sealed class OleDbParameter
     {
-        public OleDbParameter() { }
-
         public OleDbParameter(string name, object value)
         {
             ParameterName = name;
@@ -146,15 +129,11 @@ namespace System.Data.OleDb
         }
 
         public int FieldCount { get { return names.Count; } }
-        public bool HasRows { get { return rows.Count > 0; } }
         public object this[int i] { get { return rows[current][i]; } }
-        public object this[string name] { get { return rows[current][GetOrdinal(name)]; } }
+        public object this[string name] { get { return rows[current][names.FindIndex(n => string.Equals(n, name, StringComparison.OrdinalIgnoreCase))]; } }
 
         public bool Read() { return ++current < rows.Count; }
         public string GetName(int i) { return names[i]; }
-        public int GetOrdinal(string name) { return names.FindIndex(n => string.Equals(n, name, StringComparison.OrdinalIgnoreCase)); }
-        public object GetValue(int i) { return this[i]; }
-        public bool IsDBNull(int i) { return this[i] is DBNull; }
         public int GetInt32(int i) { return Convert.ToInt32(this[i]); }
         public string GetString(int i) { return (string)this[i]; }
         public bool GetBoolean(int i) { return Convert.ToBoolean(this[i]); }

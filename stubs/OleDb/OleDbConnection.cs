@@ -12,7 +12,7 @@ using Mono.Data.Sqlite;
 
 namespace System.Data.OleDb
 {
-    public enum OleDbType { Binary, Boolean, Date, Integer, Numeric, VarChar, VarWChar }
+    public enum OleDbType { Binary, Date, Integer, Numeric, VarChar, VarWChar }
 
     public static class OleDbSchemaGuid
     {
@@ -149,7 +149,7 @@ namespace System.Data.OleDb
         }
     }
 
-    public sealed class OleDbTransaction : IDisposable
+    public sealed class OleDbTransaction
     {
         private static int count;
         private readonly string name;
@@ -176,11 +176,6 @@ namespace System.Data.OleDb
                 Run("rollback to " + name);
                 Run("release " + name);
             }
-        }
-
-        public void Dispose()
-        {
-            Rollback();
         }
 
         private void Run(string sql)

@@ -277,7 +277,7 @@ namespace SMSClient.view
 
         private void importbtn_Click(object sender, EventArgs e)
         {
-            new ImportNumFromExcel(false).ShowDialog(this);
+            new ImportNumFromExcel(false).Show(this);
         }
 
         /// <summary>
@@ -337,12 +337,10 @@ namespace SMSClient.view
             {
                 return;
             }
-            using (SendMessageWithURL sendMessageWithURL = new SendMessageWithURL())
-            {
-                sendMessageWithURL.setWordCount(getMsgContent().Length);
-                sendMessageWithURL.setSignature(Send.Signature);
-                sendMessageWithURL.ShowDialog(this);
-            }
+            SendMessageWithURL sendMessageWithURL = new SendMessageWithURL();
+            sendMessageWithURL.setWordCount(getMsgContent().Length);
+            sendMessageWithURL.setSignature(Send.Signature);
+            sendMessageWithURL.Show(this);
         }
 
         /// <summary>

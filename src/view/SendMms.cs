@@ -249,7 +249,7 @@ namespace SMSClient.view
 
         private void importbtn_Click(object sender, EventArgs e)
         {
-            new ImportNumFromExcel(true).ShowDialog(this);
+            new ImportNumFromExcel(true).Show(this);
         }
 
         private void sendbtn_Click(object sender, EventArgs e)

@@ -109,11 +109,10 @@ namespace SMSClient.manager
             {
                 String sql;
                 conn = new OleDbConnection(url);
-                // At the root level (parent_id 0) there is no t_id filter, so root groups of every
-                // t_id are returned. Deeper levels are filtered by t_id.
+                // Every level, the root (parent_id 0) included, is filtered by t_id.
                 if (parent_id == 0)
                 {
-                    sql = String.Format("select * from contactgroup where parent_id={0}", parent_id);
+                    sql = String.Format("select * from contactgroup where t_id={0} and parent_id={1}", t_id, parent_id);
                 }
                 else
                 {
@@ -170,7 +169,7 @@ namespace SMSClient.manager
                 conn = new OleDbConnection(url);
                 if (parent_id == 0)
                 {
-                    sql = String.Format("select * from contactgroup where parent_id={0}", parent_id);
+                    sql = String.Format("select * from contactgroup where t_id={0} and parent_id={1}", t_id, parent_id);
                 }
                 else
                 {
@@ -232,7 +231,7 @@ namespace SMSClient.manager
                         reader = comm1.ExecuteReader();
                         while (reader.Read())
                         {
-                            delete(findContactGroupEntity(reader.GetInt32(2)));
+                            delete(findContactGroupEntityById(reader.GetInt32(0)));
                         }
                     }
                     String sql1 = String.Format("delete from contact where 所属用户={0} and 所属组={1}", t_id, contactGroup.Id);
@@ -268,7 +267,10 @@ namespace SMSClient.manager
             {
                 // Undoes this level's contact and group deletes. Recursive calls run on their own
                 // connections and transactions.
-                tran.Rollback();
+                if (tran != null)
+                {
+                    tran.Rollback();
+                }
                 LogUtil.log().Info(e.Message, e);
                 throw new Exception(e.Message);
             }

@@ -7,6 +7,7 @@ using SMSClient.util;
 using System.Configuration;
 using System.Data;
 using System.Text;
+using System.Globalization;
 
 namespace SMSClient.manager
 {
@@ -114,18 +115,19 @@ namespace SMSClient.manager
  
                 if (!String.Empty.Equals(getcolumnstr()) && costomerfieldsvalue!=null && !costomerfieldsvalue.Equals(""))
                 {
-                    sql = string.Format(
-                    "insert into contact (姓名,手机号码,性别,生日,公司,职位,所属组,备注,所属用户," + getcolumnstr() + ") values('{0}',{1},'{2}',#{3}#,'{4}','{5}',{6},'{7}',{8},'{9}')", 
+                    sql = string.Format(CultureInfo.InvariantCulture,
+                    "insert into contact (姓名,手机号码,性别,生日,公司,职位,所属组,备注,所属用户," + getcolumnstr() + ") values('{0}',?,'{2}',#{3:yyyy-MM-dd HH:mm:ss}#,'{4}','{5}',{6},'{7}',{8},'{9}')", 
                     escape(contact.Name),contact.Mobile, escape(contact.Sex), contact.Birthday, escape(contact.Company), escape(contact.Position), contact.Contactgroup, escape(contact.Other),t_id,costomerfieldsvalue);
                 }
                 else
                 {
-                    sql = string.Format(
-                    "insert into contact (姓名,手机号码,性别,生日,公司,职位,所属组,备注,所属用户) values('{0}',{1},'{2}',#{3}#,'{4}','{5}',{6},'{7}',{8})", 
+                    sql = string.Format(CultureInfo.InvariantCulture,
+                    "insert into contact (姓名,手机号码,性别,生日,公司,职位,所属组,备注,所属用户) values('{0}',?,'{2}',#{3:yyyy-MM-dd HH:mm:ss}#,'{4}','{5}',{6},'{7}',{8})", 
                     escape(contact.Name), contact.Mobile, escape(contact.Sex),contact.Birthday, escape(contact.Company), escape(contact.Position), contact.Contactgroup, escape(contact.Other),t_id);
                 }
                 conn.Open();
                 sqlcmd = new OleDbCommand(sql, conn);
+                sqlcmd.Parameters.AddWithValue("@mobile", (object)contact.Mobile ?? "");
                 sqlcmd.ExecuteNonQuery();
             }
             catch (Exception e)
@@ -198,11 +200,11 @@ namespace SMSClient.manager
                 string sql = "select * from contact where 所属用户=" + t_id;
                 if (searchStyle == 0)//按生日发送
                 {
-                    sql += string.Format(" and day(生日)-day(date())= {0} and  month(生日)=month(date()) ",birthdaynotify); 
+                    sql += string.Format(" and day(生日)=day(date()+{0}) and  month(生日)=month(date()+{0}) ",birthdaynotify); 
                 }
                 else
                 {
-                    sql += string.Format(" and  生日 between #{0}# and #{1}#", fromTime,toTime);
+                    sql += string.Format(CultureInfo.InvariantCulture, " and  生日 between #{0:yyyy-MM-dd HH:mm:ss}# and #{1:yyyy-MM-dd HH:mm:ss}#", fromTime,toTime);
                 }
                 conn.Open();
                 sqlcmd = new OleDbCommand(sql, conn);
@@ -314,11 +316,11 @@ namespace SMSClient.manager
                 string sql = "select * from contact where 所属用户=" + t_id;
                 if (searchStyle == 0)//按生日发送
                 {
-                    sql += " and day(生日)-day(date())=0 and  month(生日)=month(date()) ";
+                    sql += string.Format(" and day(生日)=day(date()+{0}) and  month(生日)=month(date()+{0}) ", birthdaynotify);
                 }
                 else
                 {
-                    sql += string.Format(" and  生日 between #{0}# and #{1}#", fromTime, toTime);
+                    sql += string.Format(CultureInfo.InvariantCulture, " and  生日 between #{0:yyyy-MM-dd HH:mm:ss}# and #{1:yyyy-MM-dd HH:mm:ss}#", fromTime, toTime);
                 }
 
                 return DbHelperSQL.Query(sql, "contact");

@@ -112,8 +112,9 @@ namespace SMSClient.manager
             parameters[3].Value = mms.FrameNum;
             parameters[4].Value = mms.State;
             parameters[5].Value = mms.CreateTime;
-            parameters[6].Value = mms.SendTime;
-            parameters[7].Value = mms.DeleteTime;
+            //未设置的时间（库中原为空）仍存为空
+            parameters[6].Value = mms.SendTime == DateTime.MinValue ? (object)DBNull.Value : mms.SendTime;
+            parameters[7].Value = mms.DeleteTime == DateTime.MinValue ? (object)DBNull.Value : mms.DeleteTime;
             parameters[8].Value = mms.ID;
 
             return DbHelperSQL.ExecuteSql(strSql.ToString(), parameters);
@@ -168,8 +169,8 @@ namespace SMSClient.manager
                 model.FrameNum = int.Parse(ds.Tables[0].Rows[0]["帧数"].ToString());
                 model.State = int.Parse(ds.Tables[0].Rows[0]["状态"].ToString());
                 model.CreateTime = DateTime.Parse(ds.Tables[0].Rows[0]["创建时间"].ToString());
-                model.SendTime = DateTime.Parse(ds.Tables[0].Rows[0]["发送时间"].ToString());
-                model.DeleteTime = DateTime.Parse(ds.Tables[0].Rows[0]["删除时间"].ToString());
+                model.SendTime = Convert.IsDBNull(ds.Tables[0].Rows[0]["发送时间"]) ? DateTime.MinValue : DateTime.Parse(ds.Tables[0].Rows[0]["发送时间"].ToString());
+                model.DeleteTime = Convert.IsDBNull(ds.Tables[0].Rows[0]["删除时间"]) ? DateTime.MinValue : DateTime.Parse(ds.Tables[0].Rows[0]["删除时间"].ToString());
                 model.CompanyID = Int32.Parse(ds.Tables[0].Rows[0]["所属用户"].ToString());
                 return model;
             }
@@ -205,8 +206,8 @@ namespace SMSClient.manager
                 model.FrameNum = int.Parse(ds.Tables[0].Rows[0]["帧数"].ToString());
                 model.State = int.Parse(ds.Tables[0].Rows[0]["状态"].ToString());
                 model.CreateTime = DateTime.Parse(ds.Tables[0].Rows[0]["创建时间"].ToString());
-                model.SendTime = DateTime.Parse(ds.Tables[0].Rows[0]["发送时间"].ToString());
-                model.DeleteTime = DateTime.Parse(ds.Tables[0].Rows[0]["删除时间"].ToString());
+                model.SendTime = Convert.IsDBNull(ds.Tables[0].Rows[0]["发送时间"]) ? DateTime.MinValue : DateTime.Parse(ds.Tables[0].Rows[0]["发送时间"].ToString());
+                model.DeleteTime = Convert.IsDBNull(ds.Tables[0].Rows[0]["删除时间"]) ? DateTime.MinValue : DateTime.Parse(ds.Tables[0].Rows[0]["删除时间"].ToString());
                 model.CompanyID = Int32.Parse(ds.Tables[0].Rows[0]["所属用户"].ToString());
                 return model;
             }
@@ -233,8 +234,9 @@ namespace SMSClient.manager
             {
                 mms = DbHelperSQL.Query(strSql, "mms");
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                throw new Exception(e.Message);
             }
             return mms;
         }
@@ -266,8 +268,8 @@ namespace SMSClient.manager
                 mms.FrameNum = int.Parse(dr["帧数"].ToString());
                 mms.State = int.Parse(dr["状态"].ToString());
                 mms.CreateTime = DateTime.Parse(dr["创建时间"].ToString());
-                mms.SendTime = DateTime.Parse(dr["发送时间"].ToString());
-                mms.DeleteTime = DateTime.Parse(dr["删除时间"].ToString());
+                mms.SendTime = Convert.IsDBNull(dr["发送时间"]) ? DateTime.MinValue : DateTime.Parse(dr["发送时间"].ToString());
+                mms.DeleteTime = Convert.IsDBNull(dr["删除时间"]) ? DateTime.MinValue : DateTime.Parse(dr["删除时间"].ToString());
                 mms.CompanyID = Int32.Parse(dr["所属用户"].ToString());
                 mmsArraylist.Add(mms);
             }

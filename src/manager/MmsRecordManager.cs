@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Data.OleDb;
 using System.Text;
 using System.Configuration;
+using System.Globalization;
 
 namespace SMSClient.manager
 {
@@ -53,7 +54,7 @@ namespace SMSClient.manager
             catch (Exception e)
             {
                 LogUtil.log().Info(e.Message);
-                // Logged and then rethrown, unlike the find and delete methods, which only log.
+                // Logged and then rethrown, as the find and delete methods do.
                 throw new Exception(e.Message);
             }
             finally
@@ -95,8 +96,8 @@ namespace SMSClient.manager
             }
             catch (Exception e)
             {
-                // On error, the rows read so far are returned instead of an exception.
                 LogUtil.log().Info(e.Message);
+                throw new Exception(e.Message);
             }
             finally
             {
@@ -120,12 +121,12 @@ namespace SMSClient.manager
             // keywords must not be null. An empty string skips the text filter.
             if (!keywords.Equals(""))
             {
-                sql += " and (count like ? or title like ? or successCount like ? or failCount like ?)";
+                sql += " and ([count] like ? or title like ? or successCount like ? or failCount like ?)";
             }
             // Only a control value of 1 adds the date range, and between includes both ends.
             if (control == 1)
             {
-                sql += string.Format(" and ([time] between #{0}# and #{1}#)", fromTime, toTime);
+                sql += string.Format(CultureInfo.InvariantCulture, " and ([time] between #{0:yyyy-MM-dd HH:mm:ss}# and #{1:yyyy-MM-dd HH:mm:ss}#)", fromTime, toTime);
             }
             try
             {
@@ -161,6 +162,7 @@ namespace SMSClient.manager
             catch (Exception e)
             {
                 LogUtil.log().Info(e.Message);
+                throw new Exception(e.Message);
             }
             finally
             {
@@ -174,7 +176,7 @@ namespace SMSClient.manager
         }
         /// <summary>
         /// Puts every id inline in one statement; for example, ids 3, 7 and 9 give "delete from
-        /// mmsrecord where id in(3,7,9)". Failures are logged and not rethrown.
+        /// mmsrecord where id in(3,7,9)". Failures are logged and rethrown.
         /// </summary>
         public static void delete(List<int> ids)
         {
@@ -203,6 +205,7 @@ namespace SMSClient.manager
             catch (Exception e)
             {
                 LogUtil.log().Info(e.Message);
+                throw new Exception(e.Message);
             }
             finally
             {

@@ -156,9 +156,8 @@ namespace SMSClient.manager
             }
             catch (Exception ex)
             {
-                // Unlike the unfiltered overload, errors are only logged, and the list read so far
-                // is returned.
                 LogUtil.log().Info(ex.Message);
+                throw new Exception(ex.Message);
             }
             finally
             {
@@ -174,7 +173,7 @@ namespace SMSClient.manager
         /// <summary>
         /// The ids are joined into an IN list; e.g. [3, 7, 9] gives "delete from receivedsms where
         /// id in(3,7,9)". Errors, including one from an empty list giving "in()", are logged and
-        /// not rethrown.
+        /// rethrown.
         /// </summary>
         public static void delete(List<int> ids)
         {
@@ -204,6 +203,7 @@ namespace SMSClient.manager
             catch (Exception ex)
             {
                 LogUtil.log().Info(ex.Message);
+                throw new Exception(ex.Message);
             }
             finally
             {

@@ -55,6 +55,7 @@ namespace SMSClient.manager
             catch (Exception e)
             {
                 LogUtil.log().Info(e.Message);
+                throw new Exception(e.Message);
             }
             finally
             {
@@ -97,6 +98,7 @@ namespace SMSClient.manager
             catch (Exception e)
             {
                 LogUtil.log().Info(e.Message);
+                throw new Exception(e.Message);
             }
             finally
             {
@@ -162,6 +164,7 @@ namespace SMSClient.manager
             catch (Exception e)
             {
                 LogUtil.log().Info(e.Message);
+                throw new Exception(e.Message);
             }
             finally
             {
@@ -206,6 +209,7 @@ namespace SMSClient.manager
             catch (Exception e)
             {
                 LogUtil.log().Info(e.Message);
+                throw new Exception(e.Message);
             }
             finally
             {

@@ -80,6 +80,8 @@ namespace SMSClient.util
                 }
             }
             catch { }
+            if (_regKey != null)
+                _regKey.Close();
             _regKey = Registry.LocalMachine;
             if (string.IsNullOrEmpty(_path))
             {

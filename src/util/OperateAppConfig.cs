@@ -41,9 +41,9 @@ namespace SMSClient.util
             // The config file must already contain an appSettings element.
             xNode = xDoc.SelectSingleNode("//appSettings");
 
-            // The XPath starts with //, so it matches an add element with this key anywhere in the
-            // document, not only under appSettings.
-            xElem = (XmlElement)xNode.SelectSingleNode(string.Format("//add[@key='{0}']", AppKey));
+            // The XPath is relative, so it matches only an add element with this key under
+            // appSettings.
+            xElem = (XmlElement)xNode.SelectSingleNode(string.Format("add[@key='{0}']", AppKey));
             if (xElem != null) xElem.SetAttribute("value", AppValue);
             else
             {

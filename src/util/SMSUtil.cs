@@ -292,11 +292,18 @@ namespace SMSClient.util
                 header.PassWord = loginRecord.Password;
                 response = sms.SubmitSMS(header, content, time, nums, taskId);
                 // After submission the balance is queried again, so the shown balance reflects
-                // this send. If that query fails after a successful submit, the caller still gets
-                // the network exception and no Result.
-                SMSService.AccountInfo accountInfo = new SMSService.AccountInfo();
-                accountInfo = sms.ReqAccountInfo(header);
-                AboutBalance.getInstance().setBalance((accountInfo.OpenNum - accountInfo.UseNum).ToString());
+                // this send. If that query fails after a successful submit, it is only logged and
+                // the caller still gets the Result of the submit.
+                try
+                {
+                    SMSService.AccountInfo accountInfo = new SMSService.AccountInfo();
+                    accountInfo = sms.ReqAccountInfo(header);
+                    AboutBalance.getInstance().setBalance((accountInfo.OpenNum - accountInfo.UseNum).ToString());
+                }
+                catch (Exception ex)
+                {
+                    LogUtil.log().Info(ex.Message);
+                }
                 sms.Dispose();
             }catch(Exception e){
                 LogUtil.log().Info(e.Message);
@@ -308,6 +315,7 @@ namespace SMSClient.util
         public static int getReceivedsms()
         {
             object[] receivedsmslist = null;
+            int saved = 0;
             try
             {
                 Interface sms = new Interface();
@@ -328,15 +336,16 @@ namespace SMSClient.util
                     rrecord.Phone = record.phone;
                     rrecord.ReceivedTime = record.ReceivedTime;
                     ReceivedsmsManager.save(rrecord);
+                    saved++;
                 }
                 sms.Dispose();
             }catch(Exception e){
                 LogUtil.log().Info(e.Message);
             }
-            // On a failure partway through, the full server count is still returned even though
-            // only the earlier records were saved. Zero is returned only when nothing was fetched.
+            // On a failure partway through, only the number of records saved is returned. Zero is
+            // returned when nothing was fetched.
             if(receivedsmslist!=null){
-                return receivedsmslist.Length;
+                return saved;
             }
             return 0;
         }
@@ -586,6 +595,7 @@ namespace SMSClient.util
         public static int getJReceivedsms()
         {
             receiveSms[] receivedsmslist = null;
+            int saved = 0;
             try
             {
                 SMSWebServiceService sms = new SMSWebServiceService();
@@ -601,6 +611,7 @@ namespace SMSClient.util
                     rrecord.Phone = record.phone;
                     rrecord.ReceivedTime = record.receiveTime;
                     ReceivedsmsManager.save(rrecord);
+                    saved++;
                 }
                 sms.Dispose();
             }
@@ -610,7 +621,7 @@ namespace SMSClient.util
             }
             if (receivedsmslist != null)
             {
-                return receivedsmslist.Length;
+                return saved;
             }
             return 0;
         }

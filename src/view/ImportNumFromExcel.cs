@@ -69,6 +69,7 @@ namespace SMSClient.view
                     {
                         LogUtil.log().Debug(e1.Message, e1);
                         MessageBox.Show(this, "提取黑名号码失败！", "提示信息", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        enableButton(true);
                         return;
                     }
                     int filterType = DatabaseManager.filterPhone;

@@ -100,8 +100,8 @@ namespace SMSClient.view
                 mms.FrameNum = Convert.ToInt32(dataGridView1.SelectedRows[0].Cells["帧数"].Value);
                 mms.State = Convert.ToInt32(dataGridView1.SelectedRows[0].Cells["状态"].Value);
                 mms.CreateTime = Convert.ToDateTime(dataGridView1.SelectedRows[0].Cells["创建时间"].Value);
-                mms.SendTime = Convert.ToDateTime(dataGridView1.SelectedRows[0].Cells["发送时间"].Value);
-                mms.DeleteTime = Convert.ToDateTime(dataGridView1.SelectedRows[0].Cells["删除时间"].Value);
+                mms.SendTime = Convert.IsDBNull(dataGridView1.SelectedRows[0].Cells["发送时间"].Value) ? DateTime.MinValue : Convert.ToDateTime(dataGridView1.SelectedRows[0].Cells["发送时间"].Value);
+                mms.DeleteTime = Convert.IsDBNull(dataGridView1.SelectedRows[0].Cells["删除时间"].Value) ? DateTime.MinValue : Convert.ToDateTime(dataGridView1.SelectedRows[0].Cells["删除时间"].Value);
                 mms.CompanyID = Convert.ToInt32(dataGridView1.SelectedRows[0].Cells["所属用户"].Value);
                 try
                 {
@@ -120,6 +120,8 @@ namespace SMSClient.view
                 catch (Exception ex)
                 {
                     MessageBox.Show(this, ex.Message, "温馨提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    //删除写了一半的压缩包，下次重新写入
+                    File.Delete(Application.StartupPath + "\\work\\" + mms.FileName + ".zip");
                 }
                 //解压到temp文件夹
                 using (ZipFile zip = ZipFile.Read(Application.StartupPath + "\\work\\" + mms.FileName + ".zip"))
@@ -134,6 +136,8 @@ namespace SMSClient.view
                         }
                         catch (Exception ex)
                         {
+                            MessageBox.Show(this, "解压彩信失败，错误代码：" + ex.Message, "温馨提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            return;
                         }
                     }
                 }
@@ -190,8 +194,8 @@ namespace SMSClient.view
                 mms.FrameNum = Convert.ToInt32(dataGridView1.SelectedRows[0].Cells["帧数"].Value);
                 mms.State = Convert.ToInt32(dataGridView1.SelectedRows[0].Cells["状态"].Value);
                 mms.CreateTime = Convert.ToDateTime(dataGridView1.SelectedRows[0].Cells["创建时间"].Value);
-                mms.SendTime = Convert.ToDateTime(dataGridView1.SelectedRows[0].Cells["发送时间"].Value);
-                mms.DeleteTime = Convert.ToDateTime(dataGridView1.SelectedRows[0].Cells["删除时间"].Value);
+                mms.SendTime = Convert.IsDBNull(dataGridView1.SelectedRows[0].Cells["发送时间"].Value) ? DateTime.MinValue : Convert.ToDateTime(dataGridView1.SelectedRows[0].Cells["发送时间"].Value);
+                mms.DeleteTime = Convert.IsDBNull(dataGridView1.SelectedRows[0].Cells["删除时间"].Value) ? DateTime.MinValue : Convert.ToDateTime(dataGridView1.SelectedRows[0].Cells["删除时间"].Value);
                 mms.CompanyID = Convert.ToInt32(dataGridView1.SelectedRows[0].Cells["所属用户"].Value);
                 try
                 {
@@ -208,6 +212,8 @@ namespace SMSClient.view
                 catch (Exception ex)
                 {
                     MessageBox.Show(this, ex.Message, "温馨提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    //删除写了一半的压缩包，下次重新写入
+                    File.Delete(Application.StartupPath + "\\work\\" + mms.FileName + ".zip");
                 }
                 //解压到temp文件夹
                 using (ZipFile zip = ZipFile.Read(Application.StartupPath + "\\work\\" + mms.FileName + ".zip"))
@@ -219,7 +225,9 @@ namespace SMSClient.view
                             ze.Extract(Application.StartupPath + "\\temp", ExtractExistingFileAction.OverwriteSilently);
                         }
                         catch (Exception ex)
-                        { 
+                        {
+                            MessageBox.Show(this, "解压彩信失败，错误代码：" + ex.Message, "温馨提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            return;
                         }
                     }
                 }

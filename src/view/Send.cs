@@ -242,6 +242,7 @@ namespace SMSClient.view
                         }
                         else if (flag == 2)
                         {
+                            if (successNums.Length > 0 || failNums.Length > 0) save(content, name, successNums, failNums);
                             Send.getInstance().Hide();
                             Send.instance = null;
                             MessageBox.Show("帐号通道配置不全，请联系我们！");
@@ -249,12 +250,14 @@ namespace SMSClient.view
                         }
                         else if (flag == -4)
                         {
+                            if (successNums.Length > 0 || failNums.Length > 0) save(content, name, successNums, failNums);
                             Send.getInstance().Hide();
                             instance = null;
                             return;
                         }
                         else if (flag == -5)
                         {
+                            if (successNums.Length > 0 || failNums.Length > 0) save(content, name, successNums, failNums);
                             Send.getInstance().Hide();
                             instance = null;
                             return;
@@ -320,6 +323,7 @@ namespace SMSClient.view
                     }
                     else if (flag == 2)
                     {
+                        if (successNums.Length > 0 || failNums.Length > 0) save(content, name, successNums, failNums);
                         Send.getInstance().Hide();
                         instance = null;
                         MessageBox.Show("帐号通道配置不全，请联系我们！");
@@ -327,12 +331,14 @@ namespace SMSClient.view
                     }
                     else if (flag == -4)
                     {
+                        if (successNums.Length > 0 || failNums.Length > 0) save(content, name, successNums, failNums);
                         Send.getInstance().Hide();
                         instance = null;
                         return;
                     }
                     else if (flag == -5)
                     {
+                        if (successNums.Length > 0 || failNums.Length > 0) save(content, name, successNums, failNums);
                         Send.getInstance().Hide();
                         instance = null;
                         return;
@@ -552,10 +558,13 @@ namespace SMSClient.view
                     catch (Exception e)
                     {
                         // The message has already gone out. When its record cannot be stored, the
-                        // row stays in the grid and the loop moves on to the next number.
+                        // user is told, the row stays in the grid and the loop moves on to the next
+                        // number.
                         Send.getInstance().Hide();
                         instance = null;
                         LogUtil.log().Debug(e.Message, e);
+                        MessageBox.Show(SendMessage.getInstance(), "发送记录存储失败！异常信息:" + e.Message, "错误提示", MessageBoxButtons.OK,
+                                        MessageBoxIcon.Error);
                         continue;
                     }
                     // A row is removed only after its record and result file are written.
@@ -734,6 +743,7 @@ namespace SMSClient.view
                         }
                         else if (value == -3)
                         {
+                            if (successNums.Length > 0 || failNums.Length > 0) saveMms(title, name, successNums, failNums, fileName);
                             Send.getInstance().Hide();
                             instance = null;
                             MessageBox.Show("彩信账户被锁定！");
@@ -741,6 +751,7 @@ namespace SMSClient.view
                         }
                         else if (value == -4)
                         {
+                            if (successNums.Length > 0 || failNums.Length > 0) saveMms(title, name, successNums, failNums, fileName);
                             Send.getInstance().Hide();
                             instance = null;
                             return;
@@ -792,6 +803,7 @@ namespace SMSClient.view
                     }
                     else if (value == -1)
                     {
+                        if (successNums.Length > 0 || failNums.Length > 0) saveMms(title, name, successNums, failNums, fileName);
                         Send.getInstance().Hide();
                         instance = null;
                         MessageBox.Show(SendMms.getInstance(), "彩信账户不存在！", "温馨提示", MessageBoxButtons.OK,
@@ -800,6 +812,7 @@ namespace SMSClient.view
                     }
                     else if (value == -2)
                     {
+                        if (successNums.Length > 0 || failNums.Length > 0) saveMms(title, name, successNums, failNums, fileName);
                         Send.getInstance().Hide();
                         instance = null;
                         MessageBox.Show(SendMms.getInstance(), "彩信账户密码错误！", "温馨提示", MessageBoxButtons.OK,
@@ -808,6 +821,7 @@ namespace SMSClient.view
                     }
                     else if (value == -3)
                     {
+                        if (successNums.Length > 0 || failNums.Length > 0) saveMms(title, name, successNums, failNums, fileName);
                         Send.getInstance().Hide();
                         instance = null;
                         MessageBox.Show(SendMms.getInstance(), "彩信账户被锁定！", "温馨提示", MessageBoxButtons.OK,
@@ -816,6 +830,7 @@ namespace SMSClient.view
                     }
                     else if (value == -4)
                     {
+                        if (successNums.Length > 0 || failNums.Length > 0) saveMms(title, name, successNums, failNums, fileName);
                         Send.getInstance().Hide();
                         instance = null;
                         return;

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using SMSClient.util;
 using System.Configuration;
+using System.Text;
 
 namespace SMSClient.view
 {
@@ -57,9 +58,10 @@ namespace SMSClient.view
             {
                 whichsystem = "new";
             }
-            String finalurl = wapadminurl + "/?account=" + Uri.EscapeDataString(account ?? "") + "&password=" 
-                    + Uri.EscapeDataString(password ?? "") + "&whichsystem=" + whichsystem;
-            webBrowser1.Url =  new Uri(finalurl);
+            String finalurl = wapadminurl + "/?account=" + Uri.EscapeDataString(account ?? "") + "&whichsystem=" + whichsystem;
+            // 密码放在POST表单里提交，不出现在网址、浏览记录和服务器日志中
+            webBrowser1.Navigate(new Uri(finalurl), null, Encoding.UTF8.GetBytes("password=" + Uri.EscapeDataString(password ?? "")),
+                    "Content-Type: application/x-www-form-urlencoded\r\n");
         }
         public void refresh()
         {

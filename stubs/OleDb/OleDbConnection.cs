@@ -24,7 +24,7 @@ namespace System.Data.OleDb
         // One SQLite connection per database file, shared by every OleDbConnection on it, so that a
         // connection opened while another holds a transaction (as Access allows) does not lock.
         private static readonly Dictionary<string, SqliteConnection> databases = new Dictionary<string, SqliteConnection>();
-        private static readonly Regex placeholder = new Regex(@"'(?:[^']|'')*'|\[[^\]]*\]|#([^#]*)#|@\w+|\?|\bdate\s*\(\s*\)|\b(day|month)\s*\(", RegexOptions.IgnoreCase);
+        private static readonly Regex placeholder = new Regex(@"'(?:[^']|'')*'|\[[^\]]*\]|#([^#]*)#|@\w+|\?|\bdate\s*\(\s*\)(?:\s*([+-])\s*(\d+))?|\b(day|month)\s*\(", RegexOptions.IgnoreCase);
 
         internal SqliteConnection Sqlite;
         internal DataSet Excel;
@@ -119,7 +119,7 @@ namespace System.Data.OleDb
         }
 
         /// <summary>
-        /// Access SQL to SQLite: #date# literals, date(), day(), month(), and the ? and @name
+        /// Access SQL to SQLite: #date# literals, date() and date()+n, day(), month(), and the ? and @name
         /// placeholders, which are bound by position as OleDb does; a "note" column becomes text.
         /// </summary>
         internal static string Translate(string sql)
@@ -129,11 +129,12 @@ namespace System.Data.OleDb
                 string token = m.Value;
                 if (m.Groups[1].Success)
                 {
-                    return "'" + DateTime.Parse(m.Groups[1].Value, CultureInfo.CurrentCulture).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+                    // Access reads a #date# literal month first (or as yyyy-mm-dd), whatever the culture.
+                    return "'" + DateTime.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                 }
-                if (m.Groups[2].Success)
+                if (m.Groups[4].Success)
                 {
-                    return m.Groups[2].Value.ToLowerInvariant() == "day" ? "strftime('%d'," : "strftime('%m',";
+                    return m.Groups[4].Value.ToLowerInvariant() == "day" ? "strftime('%d'," : "strftime('%m',";
                 }
                 if (token.StartsWith("@") || token == "?")
                 {
@@ -143,7 +144,8 @@ namespace System.Data.OleDb
                 {
                     return token;
                 }
-                return "date('now','localtime')";
+                // date()+n is the date n days on.
+                return m.Groups[2].Success ? "date('now','localtime','" + m.Groups[2].Value + m.Groups[3].Value + " days')" : "date('now','localtime')";
             });
             return Regex.Replace(translated, @"^(\s*alter\s+table\s.+\sadd\s+column\s.+\s)note\s*$", "${1}text", RegexOptions.IgnoreCase);
         }

@@ -43,8 +43,10 @@ namespace SMSClient.Tests
 
             Assert.Equal(new[] { "张三" }, ContactManager.findContactEntities(today, today, 0).Where(c => c.Contactgroup == 71).Select(c => c.Name).ToArray());
             Assert.Contains(ContactManager.search(today, today, 0).Tables["contact"].Rows.Cast<DataRow>(), r => r["姓名"].Equals("张三"));
-            DataTable range = ContactManager.search(today.AddDays(-41), today.AddDays(-39), 1).Tables["contact"];
+            DataTable range = TestHost.InCulture("en-GB", () => ContactManager.search(today.AddDays(-41), today.AddDays(-39), 1)).Tables["contact"];
             Assert.Equal(new[] { "李四", "王五" }, range.Rows.Cast<DataRow>().Select(r => r["姓名"]).ToArray());
+            ContactManager.save(contact("钱七", "138-0000-0005", "女", today.AddDays(-100), 73), "");
+            Assert.Equal(new object[] { "138-0000-0005" }, ContactManager.getContact(73).Tables["contact"].Rows.Cast<DataRow>().Select(r => r["手机号码"]).ToArray());
 
             DataSet ds = ContactManager.getContact(71);
             ds.Tables["contact"].Rows[1]["职位"] = "总监";
@@ -60,6 +62,9 @@ namespace SMSClient.Tests
         [Fact]
         public void Group_tree_nests_children_and_deleting_a_parent_removes_its_children_and_their_contacts()
         {
+            DataSet other = DbHelperSQL.Query("select * from contactgroup", "contactgroup");
+            other.Tables[0].Rows.Add(null, "外公司客户", 0, true, 9999);
+            DbHelperSQL.update(other, "select * from contactgroup", "contactgroup");
             ContactGroupManager.save(new ContactGroup { Groupname = "客户", Parent_id = 0, IsLeaf = true });
             ContactGroup root = ContactGroupManager.findContactGroupEntities(0).Single(g => g.Groupname == "客户");
             ContactGroupManager.save(new ContactGroup { Groupname = "北京客户", Parent_id = root.Id, IsLeaf = true });
@@ -114,7 +119,7 @@ namespace SMSClient.Tests
             Assert.Equal(new object[] { 3, 2, 1, "sms-task", TestHost.CompanyId }, new object[] { sms.PhoneNumCount, sms.SuccessCount, sms.FailCount, sms.TaskId, sms.CompanyID });
             Assert.Empty(SmsRecordManager.findSmsRecordEntities("会议", time.AddDays(1), time.AddDays(2), 1));
             Assert.Contains(SmsRecordManager.findSmsRecordEntities(), r => r.Id == sms.Id);
-            MmsRecord mms = MmsRecordManager.findMmsRecordEntities("新品", time.AddDays(-1), time.AddDays(1), 1).Single();
+            MmsRecord mms = TestHost.InCulture("en-GB", () => MmsRecordManager.findMmsRecordEntities("新品", time.AddDays(-1), time.AddDays(1), 1)).Single();
             Assert.Equal("f1", mms.FileName);
             Assert.Empty(MmsRecordManager.findMmsRecordEntities("旧品", time, time, 0));
             Receivedsms received = ReceivedsmsManager.findReceivedsmsEntities("5678", time, time, 1).Single();

@@ -71,6 +71,30 @@ namespace SMSClient.Tests
             return MmsManager.GetModel(mms.FileName);
         }
 
+        /// <summary>Empties a time column of a stored MMS, as a row never sent or deleted has it.</summary>
+        private static void clearTime(Mms mms, string column)
+        {
+            DataSet ds = DbHelperSQL.Query("select * from mms", "mms");
+            stored(ds, mms)[column] = DBNull.Value;
+            DbHelperSQL.update(ds, "select * from mms", "mms");
+        }
+
+        private static DataRow stored(DataSet ds, Mms mms)
+        {
+            return ds.Tables[0].Rows.Cast<DataRow>().Single(r => Convert.ToInt32(r["编号"]) == mms.ID);
+        }
+
+        /// <summary>Sends the MMS from the drafts list to the numbers, as the list's and the send screen's buttons do.</summary>
+        private static void sendFromDrafts(Mms mms, List<string[]> numbers)
+        {
+            using (MmsDataInfoRecord list = openList(3, mms))
+            {
+                TestHost.Click(list, "button5_Click");
+            }
+            SendMms.getInstance().fillDataGrideView(numbers);
+            TestHost.Click(SendMms.getInstance(), "sendbtn_Click");
+        }
+
         [Fact]
         public void A_list_shows_only_its_state_for_this_company_and_filters_by_keyword()
         {
@@ -118,6 +142,7 @@ namespace SMSClient.Tests
         public void Edited_text_seconds_and_title_are_saved_into_the_stored_mms()
         {
             Mms mms = saved(3, TestHost.CompanyId);
+            clearTime(mms, "发送时间");
             TestHost.OnDialog = editor =>
             {
                 TestHost.Get<TextBox>(editor, "titletb").Text = "八折彩信";
@@ -133,6 +158,7 @@ namespace SMSClient.Tests
 
             Mms edited = MmsManager.GetModel(mms.ID);
             Assert.Equal("八折彩信", edited.Title);
+            Assert.Equal(DBNull.Value, stored(DbHelperSQL.Query("select * from mms", "mms"), mms)["发送时间"]);
             string temp = Path.Combine(Application.StartupPath, "temp");
             foreach (string file in Directory.GetFiles(temp))
             {
@@ -156,21 +182,37 @@ namespace SMSClient.Tests
         {
             TestHost.LoginAs(1);
             Mms mms = saved(3, TestHost.CompanyId);
-            using (MmsDataInfoRecord list = openList(3, mms))
-            {
-                TestHost.Click(list, "button5_Click");
-            }
-            SendMms screen = SendMms.getInstance();
-            Assert.Equal(new[] { "第1帧 3秒", "第2帧 5秒" }, TestHost.Get<ListBox>(screen, "framelb").Items.Cast<string>().ToArray());
-            screen.fillDataGrideView(new List<string[]> { new[] { "", "13800004001", "", "", "", "", "" }, new[] { "", "13800004002", "", "", "", "", "" } });
-            TestHost.Click(screen, "sendbtn_Click");
+            clearTime(mms, "删除时间");
+            sendFromDrafts(mms, new List<string[]> { new[] { "", "13800004001", "", "", "", "", "" }, new[] { "", "13800004002", "", "", "", "", "" } });
 
+            Assert.Equal(new[] { "第1帧 3秒", "第2帧 5秒" }, TestHost.Get<ListBox>(SendMms.getInstance(), "framelb").Items.Cast<string>().ToArray());
             Assert.Equal(new[] { "发送任务已完成，请查看发送记录" }, TestHost.Messages);
             MmsRecord record = MmsRecordManager.findMmsRecordEntities().First(r => r.FileName == mms.FileName);
             Assert.Equal(new[] { 2, 2, 0 }, new[] { record.Count, record.SuccessCount, record.FailCount });
             Assert.Equal(2, MmsManager.GetModel(mms.ID).State);
             Assert.True(File.Exists(Path.Combine(Application.StartupPath, "sendRecord", record.TaskId + "_success.txt")));
             Assert.Contains(TestHost.SentLog(), l => l.Contains(record.TaskId) && l.Contains("13800004002,13800004001"));
+        }
+
+        [Fact]
+        public void An_mms_batch_refused_after_an_earlier_batch_went_out_still_records_it_and_marks_it_sent()
+        {
+            TestHost.LoginAs(1);
+            Mms mms = saved(3, TestHost.CompanyId);
+            // An MMS balance of 1000: the first batch of 1000 goes out, the second is refused (-4).
+            int balance = TestHost.SetDemo(5, 1000);
+            try
+            {
+                sendFromDrafts(mms, Enumerable.Range(0, 2000).Select(i => new[] { "", (13600000000L + i).ToString(), "", "", "", "", "" }).ToList());
+            }
+            finally
+            {
+                TestHost.SetDemo(5, balance);
+            }
+            Assert.StartsWith("您的余额为【0】", TestHost.Messages.Single());
+            MmsRecord record = MmsRecordManager.findMmsRecordEntities().Single(r => r.FileName == mms.FileName);
+            Assert.Equal(new[] { 1000, 1000, 0 }, new[] { record.Count, record.SuccessCount, record.FailCount });
+            Assert.Equal(2, MmsManager.GetModel(mms.ID).State);
         }
     }
 }

@@ -79,6 +79,29 @@ namespace SMSClient.Tests
         }
 
         [Fact]
+        public void A_batch_refused_after_an_earlier_batch_went_out_still_records_the_numbers_sent()
+        {
+            TestHost.LoginAs(1);
+            SignatureManager.update(new Signature { Content = "" });
+            // A balance of 1000: the first batch of 1000 goes out, the second is refused (-4).
+            int used = TestHost.SetDemo(4, 0);
+            try
+            {
+                type(string.Join(",", Enumerable.Range(0, 2000).Select(i => (13700000000L + i).ToString())), "库存盘点");
+                TestHost.Click(screen, "sendbtn_Click");
+            }
+            finally
+            {
+                TestHost.SetDemo(4, used);
+            }
+            Assert.StartsWith("您的余额为【0】", TestHost.Messages.Single());
+            SmsRecord record = SmsRecordManager.findSmsRecordEntities("库存盘点", DateTime.Now, DateTime.Now, 0).Single();
+            Assert.Equal(new[] { 1000, 1000, 0 }, new[] { record.PhoneNumCount, record.SuccessCount, record.FailCount });
+            Assert.Equal(1000, File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sendRecord", record.TaskId + "_success.txt")).Length);
+            Assert.Equal(1000, grid.RowCount);
+        }
+
+        [Fact]
         public void Greeting_send_puts_the_honorific_and_title_from_name_and_sex_before_each_message()
         {
             TestHost.LoginAs(1);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -129,6 +130,35 @@ namespace SMSClient.Tests
         {
             string path = Path.Combine(PlatformData, "sent.log");
             return File.Exists(path) ? File.ReadAllLines(path) : new string[0];
+        }
+
+        /// <summary>Sets one column of the account demo in the stand-in's accounts.txt; returns the old value.</summary>
+        public static int SetDemo(int column, int value)
+        {
+            string path = Path.Combine(PlatformData, "accounts.txt");
+            string[] lines = File.ReadAllLines(path);
+            int i = Array.FindIndex(lines, l => l.StartsWith("demo\t"));
+            string[] demo = lines[i].Split('\t');
+            int old = int.Parse(demo[column]);
+            demo[column] = value.ToString();
+            lines[i] = string.Join("\t", demo);
+            File.WriteAllLines(path, lines);
+            return old;
+        }
+
+        /// <summary>Runs a call with the thread's culture set to name (e.g. a day-first one).</summary>
+        public static T InCulture<T>(string name, Func<T> call)
+        {
+            CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo(name);
+            try
+            {
+                return call();
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         /// <summary>The balance the stand-in holds for the account demo.</summary>

@@ -250,8 +250,7 @@ namespace SMSClient.manager
         {
             ArrayList mmsArraylist = new ArrayList();
             OleDbDataReader dr = null;
-            string strSql = string.Empty;
-            strSql = "select * from mms ";
+            string strSql = "select * from mms ";
             if (Condition.Trim() != "")
             {
                 strSql = strSql + " where " + Condition;

@@ -49,12 +49,10 @@ namespace SMSClient.util
         /// </summary>
         public static void setProxy(Interface sms)
         {
-            bool Useproxy = Login.getInstance().Useproxy;
-            if (Useproxy)
+            if (Login.getInstance().Useproxy)
             {
                 WebProxy myProxy = new WebProxy(Login.getInstance().Proxyurl, Convert.ToInt32(Login.getInstance().Proxyport));
-                bool Checkuser = Login.getInstance().Checkuser;
-                if (Checkuser)
+                if (Login.getInstance().Checkuser)
                 {
                     myProxy.Credentials = new NetworkCredential(Login.getInstance().Proxyusername, Login.getInstance().Proxypassword);
                 }
@@ -73,15 +71,11 @@ namespace SMSClient.util
             {
                 Interface sms = new Interface();
                 setProxy(sms);
-                Header header;
-                Header header1 = new Header();
-                header1.Account = loginRecord.Username;
-                header1.PassWord = loginRecord.Password;
-                header = header1;
-                info = new Logon_Info();
+                Header header = new Header();
+                header.Account = loginRecord.Username;
+                header.PassWord = loginRecord.Password;
                 info = sms.Logon(header);
-                bool Result = info.Result == 0;
-                if (Result)
+                if (info.Result == 0)
                 {
                     CompanyID = info.CompanyID;
                     int balance = info.OpenNum - info.UseNum;
@@ -97,22 +91,19 @@ namespace SMSClient.util
                     // 1, 2, matching the yd, lt and dx setters. Each block is skipped when the
                     // server sends fewer than three entries. A null array would throw and turn the
                     // whole login into Result 1.
-                    Result = ChannelName.Length >= 3;
-                    if (Result)
+                    if (ChannelName.Length >= 3)
                     {
                         AccountInfo.getInstance().Setydtd(ChannelName[0]);
                         AccountInfo.getInstance().Setlttd(ChannelName[1]);
                         AccountInfo.getInstance().Setdxtd(ChannelName[2]);
                     }
-                    Result = MsgLen.Length >= 3;
-                    if (Result)
+                    if (MsgLen.Length >= 3)
                     {
                         AccountInfo.getInstance().SetydMsgLen(MsgLen[0] + "字/条");
                         AccountInfo.getInstance().SetltMsgLen(MsgLen[1] + "字/条");
                         AccountInfo.getInstance().SetdxMsgLen(MsgLen[2] + "字/条");
                     }
-                    Result = JifeiLen.Length >= 3;
-                    if (Result)
+                    if (JifeiLen.Length >= 3)
                     {
                         AccountInfo.getInstance().SetydJifeiLen(JifeiLen[0] + "字/条");
                         AccountInfo.getInstance().SetltJifeiLen(JifeiLen[1] + "字/条");
@@ -124,8 +115,7 @@ namespace SMSClient.util
                     // balance of 800 warns and 0 does not. Integer division truncates, and a
                     // missing or zero "remindrate" setting throws. That exception is caught below
                     // and turned into Result 1, so login fails.
-                    Result = balance > 0 && balance < PushNum / remindrate;
-                    if (Result)
+                    if (balance > 0 && balance < PushNum / remindrate)
                     {
                         MessageBox.Show(string.Format("您的短信剩余量为{0}条，请及时充值！", balance),"温馨提示",MessageBoxButtons.OK,MessageBoxIcon.Warning);
                     }
@@ -154,11 +144,9 @@ namespace SMSClient.util
             {
                 Interface sms = new Interface();
                 setProxy(sms);
-                Header header;
-                Header header1 = new Header();
-                header1.Account = loginRecord.Username;
-                header1.PassWord = loginRecord.Password;
-                header = header1;
+                Header header = new Header();
+                header.Account = loginRecord.Username;
+                header.PassWord = loginRecord.Password;
                 blockWordsArr = sms.GetBlockWords(header);
                 try
                 {
@@ -175,8 +163,7 @@ namespace SMSClient.util
                 {
                     // Null and blank entries are skipped, and stored words are trimmed. Duplicates
                     // from the server are saved as they come.
-                    bool flag = blockWordsArr[j] != null && !blockWordsArr[j].ToString().Trim().Equals("");
-                    if (flag)
+                    if (blockWordsArr[j] != null && !blockWordsArr[j].ToString().Trim().Equals(""))
                     {
                         BlockWords blockWord = new BlockWords();
                         blockWord.BlockWord = blockWordsArr[j].ToString().Trim();
@@ -210,12 +197,9 @@ namespace SMSClient.util
             try{
                 Interface sms = new Interface();
                 setProxy(sms);
-                Header header;
-                Header header1 = new Header();
-                header1.Account = loginRecord.Username;
-                header1.PassWord = loginRecord.Password;
-                header = header1;
-                response = new Response();
+                Header header = new Header();
+                header.Account = loginRecord.Username;
+                header.PassWord = loginRecord.Password;
                 response = sms.ChangePassWord(header, newPassword);
                 sms.Dispose();
             }catch(Exception e){
@@ -239,12 +223,9 @@ namespace SMSClient.util
             {
                 Interface sms = new Interface();
                 setProxy(sms);
-                Header header;
-                Header header1 = new Header();
-                header1.Account = logindetail.Username;
-                header1.PassWord = logindetail.Password;
-                header = header1;
-                accountInfo = new SMSService.AccountInfo();
+                Header header = new Header();
+                header.Account = logindetail.Username;
+                header.PassWord = logindetail.Password;
                 accountInfo = sms.ReqAccountInfo(header);
                 int accountResult = accountInfo.Result;
                 if (accountResult == 0)
@@ -296,8 +277,7 @@ namespace SMSClient.util
                 // the caller still gets the Result of the submit.
                 try
                 {
-                    SMSService.AccountInfo accountInfo = new SMSService.AccountInfo();
-                    accountInfo = sms.ReqAccountInfo(header);
+                    SMSService.AccountInfo accountInfo = sms.ReqAccountInfo(header);
                     AboutBalance.getInstance().setBalance((accountInfo.OpenNum - accountInfo.UseNum).ToString());
                 }
                 catch (Exception ex)
@@ -404,12 +384,10 @@ namespace SMSClient.util
         /// </summary>
         public static void setJProxy(SMSWebServiceService  sms)
         {
-            bool Useproxy = Login.getInstance().Useproxy;
-            if (Useproxy)
+            if (Login.getInstance().Useproxy)
             {
                 WebProxy myProxy = new WebProxy(Login.getInstance().Proxyurl, Convert.ToInt32(Login.getInstance().Proxyport));
-                bool Checkuser = Login.getInstance().Checkuser;
-                if (Checkuser)
+                if (Login.getInstance().Checkuser)
                 {
                     myProxy.Credentials = new NetworkCredential(Login.getInstance().Proxyusername, Login.getInstance().Proxypassword);
                 }
@@ -434,9 +412,7 @@ namespace SMSClient.util
                 setJProxy(sms);
                 // The third argument is sent as it stands, as the application key for userLogin.
                 respAccountInfoObj = sms.userLogin(loginRecord.Username ,loginRecord.Password, "APP_KEY_PLACEHOLDER");
-                bool Result = respAccountInfoObj.result == 0;
-                
-                if (Result)
+                if (respAccountInfoObj.result == 0)
                 {
                     userObj = respAccountInfoObj.user;
                     CompanyID = userObj.id;
@@ -457,22 +433,19 @@ namespace SMSClient.util
                     AboutBalance.getInstance().setBalance(balance.ToString());
                     AboutBalance.getInstance().setMmsBalance(userObj.mmsBalance);
                     AboutBalance.getInstance().SetLoginUserName(loginRecord.Username);
-                    Result = ChannelName.Length >= 3;
-                    if (Result)
+                    if (ChannelName.Length >= 3)
                     {
                         AccountInfo.getInstance().Setydtd(ChannelName[0]);
                         AccountInfo.getInstance().Setlttd(ChannelName[1]);
                         AccountInfo.getInstance().Setdxtd(ChannelName[2]);
                     }
-                    Result = MsgLen.Length >= 3;
-                    if (Result)
+                    if (MsgLen.Length >= 3)
                     {
                         AccountInfo.getInstance().SetydMsgLen(MsgLen[0] + "字/条");
                         AccountInfo.getInstance().SetltMsgLen(MsgLen[1] + "字/条");
                         AccountInfo.getInstance().SetdxMsgLen(MsgLen[2] + "字/条");
                     }
-                    Result = JifeiLen.Length >= 3;
-                    if (Result)
+                    if (JifeiLen.Length >= 3)
                     {
                         AccountInfo.getInstance().SetydJifeiLen(JifeiLen[0] + "字/条");
                         AccountInfo.getInstance().SetltJifeiLen(JifeiLen[1] + "字/条");
@@ -482,8 +455,7 @@ namespace SMSClient.util
                     // Same reminder rule as login: PushNum here is lastOpenNum, so with
                     // lastOpenNum 5000 and remindrate 5, any balance from 1 to 999 warns. A zero
                     // or missing remindrate throws and makes this method return 1.
-                    Result = balance > 0 && balance < PushNum/remindrate;
-                    if (Result)
+                    if (balance > 0 && balance < PushNum/remindrate)
                     {
                         MessageBox.Show(string.Format("您的短信剩余量为{0}条，请及时充值！", balance), "温馨提示", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     }
@@ -638,12 +610,10 @@ namespace SMSClient.util
         /// </summary>
         public static void setMmsProxy(MmsService sms)
         {
-            bool Useproxy = Login.getInstance().Useproxy;
-            if (Useproxy)
+            if (Login.getInstance().Useproxy)
             {
                 WebProxy myProxy = new WebProxy(Login.getInstance().Proxyurl, Convert.ToInt32(Login.getInstance().Proxyport));
-                bool Checkuser = Login.getInstance().Checkuser;
-                if (Checkuser)
+                if (Login.getInstance().Checkuser)
                 {
                     myProxy.Credentials = new NetworkCredential(Login.getInstance().Proxyusername, Login.getInstance().Proxypassword);
                 }

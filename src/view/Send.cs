@@ -224,23 +224,23 @@ namespace SMSClient.view
                 {
                     try
                     {
-                        int flag = 1;
+                        int value = 1;
                         if (Login.getInstance().whichserver == 0)
                         {
-                            flag = SMSUtil.sendMessage(content, Time, substring, name);
+                            value = SMSUtil.sendMessage(content, Time, substring, name);
                         }
                         else if (Login.getInstance().whichserver == 1)
                         {
-                            flag = SMSUtil.sendJMessage(content, Time, substring, name, IsTimingSend);
+                            value = SMSUtil.sendJMessage(content, Time, substring, name, IsTimingSend);
                         }
                         // 0 puts the batch in the success list. 2 shows a message that the account
                         // channel configuration is incomplete. -4 and -5 close the window without
                         // a message. Any other code puts the batch in the failure list.
-                        if (flag == 0)
+                        if (value == 0)
                         {
                             successNums.Append(phones.ToString());
                         }
-                        else if (flag == 2)
+                        else if (value == 2)
                         {
                             if (successNums.Length > 0 || failNums.Length > 0) save(content, name, successNums, failNums);
                             Send.getInstance().Hide();
@@ -248,14 +248,14 @@ namespace SMSClient.view
                             MessageBox.Show("帐号通道配置不全，请联系我们！");
                             return;
                         }
-                        else if (flag == -4)
+                        else if (value == -4)
                         {
                             if (successNums.Length > 0 || failNums.Length > 0) save(content, name, successNums, failNums);
                             Send.getInstance().Hide();
                             instance = null;
                             return;
                         }
-                        else if (flag == -5)
+                        else if (value == -5)
                         {
                             if (successNums.Length > 0 || failNums.Length > 0) save(content, name, successNums, failNums);
                             Send.getInstance().Hide();
@@ -308,20 +308,20 @@ namespace SMSClient.view
                 try
                 {
                     string substring = phones.ToString().Substring(0, phones.Length - 1);
-                    int flag = 1;
+                    int value = 1;
                     if (Login.getInstance().whichserver == 0)
                     {
-                        flag = SMSUtil.sendMessage(content, Time, substring, name);
+                        value = SMSUtil.sendMessage(content, Time, substring, name);
                     }
                     else if (Login.getInstance().whichserver == 1)
                     {
-                        flag = SMSUtil.sendJMessage(content, Time, substring, name, IsTimingSend);
+                        value = SMSUtil.sendJMessage(content, Time, substring, name, IsTimingSend);
                     }
-                    if (flag == 0)
+                    if (value == 0)
                     {
                         successNums.Append(phones.ToString());
                     }
-                    else if (flag == 2)
+                    else if (value == 2)
                     {
                         if (successNums.Length > 0 || failNums.Length > 0) save(content, name, successNums, failNums);
                         Send.getInstance().Hide();
@@ -329,14 +329,14 @@ namespace SMSClient.view
                         MessageBox.Show("帐号通道配置不全，请联系我们！");
                         return;
                     }
-                    else if (flag == -4)
+                    else if (value == -4)
                     {
                         if (successNums.Length > 0 || failNums.Length > 0) save(content, name, successNums, failNums);
                         Send.getInstance().Hide();
                         instance = null;
                         return;
                     }
-                    else if (flag == -5)
+                    else if (value == -5)
                     {
                         if (successNums.Length > 0 || failNums.Length > 0) save(content, name, successNums, failNums);
                         Send.getInstance().Hide();
@@ -375,7 +375,7 @@ namespace SMSClient.view
             {
                 MessageBox.Show(SendMessage.getInstance(), "发送任务已完成，请查看发送记录", "发送提示", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
-            // The timed-send flag is cleared only after a run that reaches this point.
+            // The timed-send value is cleared only after a run that reaches this point.
             isTimingSend = false;
         }
 
@@ -482,18 +482,18 @@ namespace SMSClient.view
                 string username = dataGridView["name", i].Value.ToString();
                 string sex = dataGridView["sex", i].Value.ToString();
                 string appellation = getAppellation(username, sex);
-                string sms3 = "";
+                string personalSms = "";
                 // The message is built as honorific, then greeting, then body with signature. A
                 // null or empty honorific is left out.
                 if (Honorific != null && !Honorific.Equals(""))
                 {
-                    sms3 = Honorific;
+                    personalSms = Honorific;
                 }
                 if (!appellation.Equals(""))
                 {
-                    sms3 += appellation;
+                    personalSms += appellation;
                 }
-                sms3 += sms;
+                personalSms += sms;
                 // Each message is sent with the current time, not the Time property.
                 DateTime time = DateTime.Now;
                 string mobile = dataGridView["mobile", i].Value.ToString();
@@ -503,11 +503,11 @@ namespace SMSClient.view
                 {
                     if (Login.getInstance().whichserver == 0)
                     {
-                        value = SMSUtil.sendMessage(sms3, time, mobile, name);
+                        value = SMSUtil.sendMessage(personalSms, time, mobile, name);
                     }
                     else if (Login.getInstance().whichserver == 1)
                     {
-                        value = SMSUtil.sendJMessage(sms3, time, mobile, name, IsTimingSend);
+                        value = SMSUtil.sendJMessage(personalSms, time, mobile, name, IsTimingSend);
                     }
                     if (value == 0)
                     {
@@ -540,7 +540,7 @@ namespace SMSClient.view
                     }
                     sr.Time = time;
                     sr.PhoneNumCount = 1;
-                    sr.Sms = sms3;
+                    sr.Sms = personalSms;
                     sr.TaskId = name;
                     try
                     {
@@ -695,19 +695,19 @@ namespace SMSClient.view
         public string encrypt(long l)
         {
             string s = "0123456789abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ";
-            long flag, num3;
+            long quotient, remainder;
             if (l < 62L)
             {
                 // A non-negative l below 62 is a single digit, so it maps straight to one
                 // character.
-                return s.Substring(int.Parse(l.ToString()), 1);
+                return s.Substring((int)l, 1);
             }
             else if (l >= 62L)
             {
-                flag = l / 62L;
-                num3 = l % 62L;
+                quotient = l / 62L;
+                remainder = l % 62L;
                 // Quotient first, then remainder, so the higher digits come first.
-                return encrypt(flag) + encrypt(num3);
+                return encrypt(quotient) + encrypt(remainder);
             }
             return "";
         }
@@ -735,8 +735,7 @@ namespace SMSClient.view
                 {
                     try
                     {
-                        int value = 1;
-                        value = SMSUtil.sendMms(title,file,Time, substring, name, IsTimingSend);
+                        int value = SMSUtil.sendMms(title,file,Time, substring, name, IsTimingSend);
                         if (value == 0)
                         {
                             successNums.Append(phones.ToString());
@@ -795,8 +794,7 @@ namespace SMSClient.view
                 try
                 {
                     string substring = phones.ToString().Substring(0, phones.Length - 1);
-                    int value = 1;
-                    value = SMSUtil.sendMms(title, file, Time, substring, name, IsTimingSend);
+                    int value = SMSUtil.sendMms(title, file, Time, substring, name, IsTimingSend);
                     if (value == 0)
                     {
                         successNums.Append(phones.ToString());

@@ -83,7 +83,7 @@ namespace SMSClient.manager
         /// <summary>
         /// 根据种类显示常用短语
         /// </summary>
-        public static List<CommonLanguage> findSmsRecordEntities(int category_id)
+        public static List<CommonLanguage> findCommonLanguageEntities(int category_id)
         {
             OleDbConnection conn = null;
             OleDbDataReader reader = null;
@@ -131,7 +131,7 @@ namespace SMSClient.manager
         /// <summary>
         /// 根据关键字显示常用短语
         /// </summary>
-        public static List<CommonLanguage> findSmsRecordEntities(string keywords)
+        public static List<CommonLanguage> findCommonLanguageEntities(string keywords)
         {
             OleDbConnection conn = null;
             OleDbDataReader reader = null;

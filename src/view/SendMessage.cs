@@ -344,16 +344,16 @@ namespace SMSClient.view
         }
 
         /// <summary>
-        /// 带网址发送：url 为压缩后的网址，time 为网址中 /index/ 后的用户编号
+        /// 带网址发送：url 为压缩后的网址，wapUserId 为网址中 /index/ 后的用户编号
         /// </summary>
-        public void sendSMSWithURL(string url, int time)
+        public void sendSMSWithURL(string url, int wapUserId)
         {
             if (!prepareSend())
             {
                 return;
             }
             Send.Url = url;
-            Send.WapUserId = time;
+            Send.WapUserId = wapUserId;
             Send.getInstance().Show();
             Send.getInstance().sendSMSWithURL();
         }

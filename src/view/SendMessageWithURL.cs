@@ -39,7 +39,7 @@ namespace SMSClient.view
                 String signatureText = "";
                 if (!url.Equals(""))
                 {
-                    int time = Convert.ToInt32(url.Substring(url.IndexOf("/index/") + 7));
+                    int wapUserId = Convert.ToInt32(url.Substring(url.IndexOf("/index/") + 7));
                     url = url.Substring(0, url.IndexOf("/index/"));
                     int wordscount = wordsCount + url.Length + 10;//url+空格+数据分类码
                     if (!"".Equals(signature))//加入签名
@@ -60,7 +60,7 @@ namespace SMSClient.view
                     if (result == DialogResult.OK)
                     {
                         this.Hide();
-                        SendMessage.getInstance().sendSMSWithURL(url,time);
+                        SendMessage.getInstance().sendSMSWithURL(url,wapUserId);
                         Dispose();
                     }
                 }

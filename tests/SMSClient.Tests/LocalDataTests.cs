@@ -12,7 +12,7 @@ using Xunit;
 
 namespace SMSClient.Tests
 {
-    /// <summary>The local data jobs, through the managers as the program calls them.</summary>
+    /// <summary>The local data calls, through the managers as the program makes them.</summary>
     public class LocalDataTests
     {
         public LocalDataTests()
@@ -89,13 +89,13 @@ namespace SMSClient.Tests
         {
             CommonLanguageManager.save(new CommonLanguage { Sms = "新年快乐", Category_id = 1 });
             CommonLanguageManager.save(new CommonLanguage { Sms = "生日快乐", Category_id = 2 });
-            Assert.Equal(new[] { "新年快乐" }, CommonLanguageManager.findSmsRecordEntities(1).Select(c => c.Sms).ToArray());
-            CommonLanguage birthday = CommonLanguageManager.findSmsRecordEntities("生日").Single();
+            Assert.Equal(new[] { "新年快乐" }, CommonLanguageManager.findCommonLanguageEntities(1).Select(c => c.Sms).ToArray());
+            CommonLanguage birthday = CommonLanguageManager.findCommonLanguageEntities("生日").Single();
             birthday.Sms = "生日快乐！";
             CommonLanguageManager.update(birthday);
-            Assert.Contains("生日快乐！", CommonLanguageManager.findSmsRecordEntities(-911).Select(c => c.Sms));
+            Assert.Contains("生日快乐！", CommonLanguageManager.findCommonLanguageEntities(-911).Select(c => c.Sms));
             CommonLanguageManager.delete(new List<int> { birthday.Id });
-            Assert.Empty(CommonLanguageManager.findSmsRecordEntities(2));
+            Assert.Empty(CommonLanguageManager.findCommonLanguageEntities(2));
         }
 
         [Fact]

@@ -34,8 +34,8 @@ namespace SMSClient.manager {
         cmd = new OleDbCommand(query, conn);
         reader = cmd.ExecuteReader();
         if (reader.Read()) {
-          int num = reader.GetInt32(0);
-          if (num > 0) {
+          int count = reader.GetInt32(0);
+          if (count > 0) {
             query = string.Format("update signature set content=? where t_id={0}", t_id);
             cmd1 = new OleDbCommand(query, conn);
             // A null Content is stored as an empty string.

@@ -7,9 +7,9 @@ namespace SMSClient.model
     /// </summary>
     public class BlockWords
     {
-        private global::System.Int32 id;
-        private global::System.String blockWord;
-        private global::System.Int32 companyID;
+        private int id;
+        private String blockWord;
+        private int companyID;
 
         public int Id
         {

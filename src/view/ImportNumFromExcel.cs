@@ -93,8 +93,8 @@ namespace SMSClient.view
                             continue;
                         }
                         // A true result means the number is blacklisted and is left out.
-                        bool flag = SendMessage.getInstance().checkBlackList(phone, blList);
-                        if (!flag)
+                        bool blacklisted = SendMessage.getInstance().checkBlackList(phone, blList);
+                        if (!blacklisted)
                         {
                             // filterType 1 also requires a match with the phoneReg app setting;
                             // any other value accepts every number that is not blacklisted.

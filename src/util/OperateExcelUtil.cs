@@ -19,7 +19,7 @@ namespace SMSClient.util
         {
 
             SaveFileDialog save = new SaveFileDialog();
-            save.Filter = "Execl2003 文档|*.xls|Text 文本|*.txt";
+            save.Filter = "Excel2003 文档|*.xls|Text 文本|*.txt";
             save.FilterIndex = 0;
             save.RestoreDirectory = true;
             save.CreatePrompt = true;
@@ -80,7 +80,7 @@ namespace SMSClient.util
         {
 
             SaveFileDialog save = new SaveFileDialog();
-            save.Filter = "Execl2003 文档|*.xls|Text 文本|*.txt";
+            save.Filter = "Excel2003 文档|*.xls|Text 文本|*.txt";
             save.FilterIndex = 0;
             save.RestoreDirectory = true;
             save.CreatePrompt = true;

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace SMSClient.Tests
 {
-    /// <summary>The platform jobs through SMSUtil, against the platform stand-in on loopback.</summary>
+    /// <summary>The platform calls through SMSUtil, against the platform stand-in on loopback.</summary>
     public class PlatformTests
     {
         public PlatformTests()

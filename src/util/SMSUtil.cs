@@ -402,10 +402,10 @@ namespace SMSClient.util
         public static int loginJ(LoginRecord loginRecord)
         {
             respAccountInfo respAccountInfoObj = new respAccountInfo();
-            user userObj = new user();
-            gate gateYD = new gate();
-            gate gateLT = new gate();
-            gate gateDX = new gate();
+            user userObj;
+            gate gateYD;
+            gate gateLT;
+            gate gateDX;
             try
             {
                 SMSWebServiceService sms = new SMSWebServiceService();
@@ -526,7 +526,7 @@ namespace SMSClient.util
         public static int sendJMessage(String content, DateTime time, String nums, String taskId, bool isTimingSend)
         {
             LoginRecord loginRecord = MainForm.getInstance().LoginRecord;
-            respSubmitSMS rss = new respSubmitSMS();
+            respSubmitSMS rss = null;
             try
             {
                 SMSWebServiceService sms = new SMSWebServiceService();

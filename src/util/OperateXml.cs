@@ -30,10 +30,10 @@ namespace SMSClient.util
                     {
                         MmsFrame mmsFrame = new MmsFrame();
                         // A frame without a dur attribute throws here, which ends the whole read.
-                        string t = frameNode.Attributes["dur"].Value.Replace("ms", "");
+                        string dur = frameNode.Attributes["dur"].Value.Replace("ms", "");
                         // dur is in milliseconds and integer division truncates to whole seconds,
                         // so "2500ms" gives "2".
-                        mmsFrame.Time = (Convert.ToInt32(t) / 1000).ToString();
+                        mmsFrame.Time = (Convert.ToInt32(dur) / 1000).ToString();
                         XmlNodeList mediaList = frameNode.ChildNodes;
                         string text = "";
                         string img = "";

@@ -375,7 +375,7 @@ namespace SMSClient.view
             {
                 MessageBox.Show(SendMessage.getInstance(), "发送任务已完成，请查看发送记录", "发送提示", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
-            // The timed-send value is cleared only after a run that reaches this point.
+            // The timed-send flag is cleared only after a run that reaches this point.
             isTimingSend = false;
         }
 
